@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component, kept only as a type.
+/// </summary>
+public class HexGridObjectStacker : MonoBehaviour {
+}
