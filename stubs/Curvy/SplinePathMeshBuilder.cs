@@ -1,0 +1,24 @@
+// Stands in for Curvy's SplinePathMeshBuilder, which HexAreaVectorLineCurvy and CachedHexRange
+// use to turn a spline into a mesh: a small working replacement written from those callers, not
+// the library. Refresh builds a new Mesh with one vertex per control point position, in order.
+using UnityEngine;
+
+public class SplinePathMeshBuilder : MonoBehaviour
+{
+    // The spline followed; when unset, the CurvySpline on the same GameObject.
+    public CurvySpline Spline;
+    public Mesh Mesh;
+
+    public void Refresh()
+    {
+        var spline = Spline != null ? Spline : GetComponent<CurvySpline>();
+        var mesh = new Mesh();
+        if (spline != null)
+        {
+            var vertices = new Vector3[spline.ControlPoints.Count];
+            for (int i = 0; i < vertices.Length; i++) vertices[i] = spline.ControlPoints[i].transform.position;
+            mesh.vertices = vertices;
+        }
+        Mesh = mesh;
+    }
+}
