@@ -1,0 +1,6 @@
+public enum FogRendererMeshDrawTypes {
+	Both,
+	Corners,
+	MiddleSides,
+	CornersAndMiddleSides
+}

@@ -1,0 +1,5 @@
+public enum HexAreaVectorDrawTypes {
+	Both,
+	Corners,
+	MiddleSides
+}

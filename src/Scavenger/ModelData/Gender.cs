@@ -1,0 +1,7 @@
+namespace Scavenger.ModelData{
+	public enum Gender{
+		Male,
+		Female,
+		Trans
+	}
+}

@@ -1,0 +1,9 @@
+namespace Scavenger.ModelData{
+	public enum Jobs{
+		Farmer,
+		Artisan,
+		Merchant,
+		Warrior,
+		Unemployed
+	}
+}

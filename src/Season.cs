@@ -1,0 +1,6 @@
+public enum Season {
+	Spring,
+	Summer,
+	Autumn,
+	Winter
+}
