@@ -254,9 +254,9 @@ public class HexGrid
     {
         List<Vector2> hexes = new List<Vector2>();
         hexes.Add(pos);
-        // Radius stops before totalRadius, so totalRadius 2 gives the centre plus ring 1, seven
+        // Rings 1 to totalRadius, so totalRadius 2 gives the centre plus rings 1 and 2, nineteen
         // hexes.
-        for(int radius = 1; radius < totalRadius; radius++)
+        for(int radius = 1; radius <= totalRadius; radius++)
         {
             Vector2 direction = RotationToAxial(startRotation) * radius;
             for (int i = 0; i < 6; i++)

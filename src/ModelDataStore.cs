@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
 public class ModelDataStore: MonoBehaviour {
@@ -22,12 +23,15 @@ public class ModelDataStore: MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Returns a new list each call; it is empty as shown, so both entries map to empty lists.
+	/// Returns a new list each call: the Resources paths of the .prefab files in
+	/// resourcesPath/prefabPath, empty when that folder is absent.
 	/// </summary>
 	public List<string> GetModelPrefabs(string resourcesPath, string prefabPath) {
 		List<string> prefabPaths = new List<string>();
-		
-
+		string folder = Path.Combine(resourcesPath, prefabPath);
+		if (Directory.Exists(folder))
+			foreach (string file in Directory.GetFiles(folder, "*.prefab"))
+				prefabPaths.Add(prefabPath + "/" + Path.GetFileNameWithoutExtension(file));
 		return prefabPaths;
 	}
 }

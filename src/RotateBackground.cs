@@ -6,7 +6,7 @@ public class RotateBackground : MonoBehaviour {
 	public GoTween tween;
 
 	void Start () {
-
+		doRotate(null);
 	}
 
 	/// <summary>
