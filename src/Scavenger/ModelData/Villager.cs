@@ -454,6 +454,8 @@ namespace Scavenger.ModelData
                     child.bornAt = HexSpace.instance.tickNr;
                     child.parents.Add(this);
                     child.parents.Add(partner);
+                    children.Add(child);
+                    partner.children.Add(child);
                     child.Generate(random.Branch());
 
                     addStuff(Stuffs.Happiness, 2, "Kid is born!");
