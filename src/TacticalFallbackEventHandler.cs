@@ -10,21 +10,21 @@ public class TacticalFallbackEventHandler : MonoBehaviour {
 
     public void OnPress(bool isDown)
     {
-        // Marks the event taken so the generic handler does not forward it again this frame.
-        GenericMapEventHandler.eventHandled = true;
+        // Marks the event taken so the generic handlers do not forward it again this frame.
+        GenericMapEventHandler.eventHandled = TacticalGenericMapEventHandler.eventHandled = true;
         MainUi.instance.cameraControls.OnPress(isDown);
     }
 
     public void OnDrag(Vector2 delta)
     {
-        GenericMapEventHandler.eventHandled = true;
+        GenericMapEventHandler.eventHandled = TacticalGenericMapEventHandler.eventHandled = true;
         // The drag delta is not passed on.
         MainUi.instance.cameraControls.OnDrag();
     }
 
     public void OnScroll(float delta)
     {
-        GenericMapEventHandler.eventHandled = true;
+        GenericMapEventHandler.eventHandled = TacticalGenericMapEventHandler.eventHandled = true;
         MainUi.instance.cameraControls.OnScroll(delta);
     }
 }
