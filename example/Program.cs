@@ -15,7 +15,8 @@ public static class Program {
 		cameraObject.transform.position = new Vector3(0f, 1000f, 0f);
 		var mapCamera = cameraObject.AddComponent<Camera>();
 		var cameraControls = cameraObject.AddComponent<CameraControls>();
-		cameraObject.AddComponent<GenericMapEventHandler>().mapCamera = mapCamera;
+		// On its own object: events sent to the generic handler must not reach CameraControls directly.
+		new GameObject("MapEvents").AddComponent<GenericMapEventHandler>().mapCamera = mapCamera;
 
 		new GameObject("HexSpace").AddComponent<HexSpace>();
 		new GameObject("TheVillage").AddComponent<TheVillage>();
