@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -34,11 +33,7 @@ namespace UnityEngine
         {
             var mesh = original as Mesh;
             if (mesh != null) return mesh.Copy();
-            var gameObject = original as GameObject;
-            if (gameObject != null) return gameObject.Copy(null);
-            var copy = (Object)Activator.CreateInstance(original.GetType());
-            Host.CopyFields(original, copy);
-            return copy;
+            return ((GameObject)original).Copy(null);
         }
     }
 
@@ -71,12 +66,7 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component, new()
         {
-            return (T)AddComponent(typeof(T));
-        }
-
-        internal Component AddComponent(Type type)
-        {
-            var component = (Component)Activator.CreateInstance(type);
+            var component = new T();
             component.gameObject = this;
             components.Add(component);
             Host.Send(component, "Awake", null);
