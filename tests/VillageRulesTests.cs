@@ -247,6 +247,12 @@ public class VillageRulesTests {
         Assert.Contains(guest.logs, l => l.Contains("Got kicked out of house."));
         Assert.NotNull(guest.livesAt);
         Assert.Contains(kid.logs, l => l.Contains("Being in an overcrowded house."));
+
+        var mate = V(30, food: 5);
+        mate.partner = guest;
+        guest.partner = mate;
+        mate.TickConsume();
+        Assert.Contains(mate, guest.livesAt.occupants);
     }
 
     [Fact]

@@ -317,7 +317,7 @@ namespace Scavenger.ModelData
             {
                 if (partner != null && partner.livesAt != null)
                 {
-                    livesAt = partner.livesAt;
+                    partner.livesAt.AddOccupant(this);
                 }
                 if (livesAt == null)
                 {
