@@ -21,9 +21,7 @@ public class CachedHexRange : MonoBehaviour {
         // Keyed by range only: a cached mesh is reused for any later centre with the same range.
         if (!rangeMeshes.ContainsKey(range)) {
             vectorLineCreator.SetHexes(HexGrid.AxialRange(center, range).ToArray());
-            // Stores the builder's own mesh rather than a copy, so a later SetHexes may change
-            // cached entries.
-            rangeMeshes.Add(range, vectorLineCreator.splineBuilder.Mesh);
+            rangeMeshes.Add(range, (Mesh)Instantiate(vectorLineCreator.splineBuilder.Mesh));
         }
         meshFilter.mesh = rangeMeshes[range];
     }
@@ -46,7 +44,7 @@ public class CachedHexRange : MonoBehaviour {
         int key = HashHelper.GetHashCode(hexes);
         if (!hexSetMeshes.ContainsKey(key)) {
             vectorLineCreator.SetHexes(hexes.ToArray());
-            hexSetMeshes.Add(key, vectorLineCreator.splineBuilder.Mesh);
+            hexSetMeshes.Add(key, (Mesh)Instantiate(vectorLineCreator.splineBuilder.Mesh));
         }
         meshFilter.mesh = hexSetMeshes[key];
     }

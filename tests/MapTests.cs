@@ -175,6 +175,8 @@ public class MapTests
         Assert.Same(one, Shown());
         Assert.Equal(6, one.vertices.Length);
         Assert.Equal(10, moved.vertices.Length);
+        cache.RenderRange(Vector2.zero, 1);
+        Assert.Equal(18, Shown().vertices.Length);
     }
 
     [Fact]

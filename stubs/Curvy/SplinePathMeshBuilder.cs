@@ -1,6 +1,7 @@
 // Stands in for Curvy's SplinePathMeshBuilder, which HexAreaVectorLineCurvy and CachedHexRange
 // use to turn a spline into a mesh: a small working replacement written from those callers, not
-// the library. Refresh builds a new Mesh with one vertex per control point position, in order.
+// the library. Refresh refills its one Mesh (made on first use) with one vertex per control point
+// position, in order, so a mesh kept from an earlier Refresh changes unless it was copied.
 using UnityEngine;
 
 public class SplinePathMeshBuilder : MonoBehaviour
@@ -12,13 +13,13 @@ public class SplinePathMeshBuilder : MonoBehaviour
     public void Refresh()
     {
         var spline = Spline != null ? Spline : GetComponent<CurvySpline>();
-        var mesh = new Mesh();
+        if (Mesh == null) Mesh = new Mesh();
+        Mesh.Clear();
         if (spline != null)
         {
             var vertices = new Vector3[spline.ControlPoints.Count];
             for (int i = 0; i < vertices.Length; i++) vertices[i] = spline.ControlPoints[i].transform.position;
-            mesh.vertices = vertices;
+            Mesh.vertices = vertices;
         }
-        Mesh = mesh;
     }
 }
