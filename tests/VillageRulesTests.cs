@@ -133,6 +133,8 @@ public class VillageRulesTests {
         Assert.Contains(house, partner.ownedLocations);
         Assert.Empty(house.occupants);
         Assert.Equal((10, 4, 3), (c.totalStuffMin.food, c.totalStuffMin.goods, c.totalStuffMin.wealth));
+        partner.TickConsume();
+        Assert.Null(partner.partner);
 
         dead = V(60);
         Give(dead, 10, 4, 3);

@@ -423,6 +423,10 @@ namespace Scavenger.ModelData
                 }
             }
 
+            // A dead partner is let go once no child of theirs is still on the way.
+            if (partner != null && !partner.alive && seasonsPregnant == 0)
+                partner = null;
+
             if (!isChild && !isElder && partner == null)
             {
                 FindMate();
