@@ -287,6 +287,11 @@ public class VillageRulesTests {
         Assert.Contains(baby, baby.family.members);
         Assert.Equal(0, a.seasonsPregnant);
         Assert.Equal(4, c.market[Stuffs.Villagers]);
+
+        var girl = V(10, family: NewFamily());
+        var lone = V(25, family: NewFamily());
+        for (int i = 0; i < 5; i++) lone.FindMate();
+        Assert.Null(girl.partner);
     }
 
     [Fact]

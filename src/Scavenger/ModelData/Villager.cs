@@ -728,8 +728,8 @@ namespace Scavenger.ModelData
 
         /// <summary>
         /// This returns true if already partnered or a child. It makes up to 5 random picks and
-        /// needs someone unpartnered, alive, from another family, with an age gap under 20. It then
-        /// tries this villager's home, and the partner's home if that fails.
+        /// needs an adult who is unpartnered, alive, from another family, with an age gap under
+        /// 20. It then tries this villager's home, and the partner's home if that fails.
         /// </summary>
         public bool FindMate()
         {
@@ -738,7 +738,7 @@ namespace Scavenger.ModelData
             for (int i = 0; i < 5; i++)
             {
                 var mate = random.Pick(community.villagers);
-                if (mate != this && mate.partner == null && Mathf.Abs(mate.age - this.age) < 20 && mate.alive && mate.family != this.family)
+                if (mate != this && mate.age > 16 && mate.partner == null && Mathf.Abs(mate.age - this.age) < 20 && mate.alive && mate.family != this.family)
                 {
                     mate.partner = this;
                     this.partner = mate;
