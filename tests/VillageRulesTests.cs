@@ -97,9 +97,10 @@ public class VillageRulesTests {
 
         var weak = V(30, food: 1);
         weak.stats.health = -1;
+        weak.stats.wealth = 2;
         weak.TickConsume();
         Assert.Contains(weak.logs, l => l.Contains("Starvation."));
-        Assert.Equal((0, 1), (weak.stats.health, weak.stats.food));
+        Assert.Equal((0, 1, 2), (weak.stats.health, weak.stats.food, weak.stats.wealth));
         Assert.True(weak.alive);
 
         var home = Loc(new FarmHouse());

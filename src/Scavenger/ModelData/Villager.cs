@@ -657,7 +657,7 @@ namespace Scavenger.ModelData
                     // asking for wealth itself, the guard makes the inner call return 0.
                     int askWealth = Mathf.Min(new int[] {
                         require,
-                        getStuff(Stuffs.Wealth, require, 0, "Get money for: " + reason),
+                        getStuff(Stuffs.Wealth, Mathf.Min(require, importance), 0, "Get money for: " + reason),
                         importance
                     });
                     int gotStuff = community.getStuff(stuff, askWealth, distance + 5, reason);
