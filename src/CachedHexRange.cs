@@ -18,12 +18,12 @@ public class CachedHexRange : MonoBehaviour {
 
     // Render a base mesh with no material, given a center and a range
     public void RenderRange(Vector2 center, int range) {
-        // Keyed by range only: a cached mesh is reused for any later centre with the same range.
-        if (!rangeMeshes.ContainsKey(range)) {
+        int key = HashHelper.GetHashCode(new[] { center.x, center.y, range });
+        if (!rangeMeshes.ContainsKey(key)) {
             vectorLineCreator.SetHexes(HexGrid.AxialRange(center, range).ToArray());
-            rangeMeshes.Add(range, (Mesh)Instantiate(vectorLineCreator.splineBuilder.Mesh));
+            rangeMeshes.Add(key, (Mesh)Instantiate(vectorLineCreator.splineBuilder.Mesh));
         }
-        meshFilter.mesh = rangeMeshes[range];
+        meshFilter.mesh = rangeMeshes[key];
     }
 
     // Renders a base mehs with no material, given a path

@@ -153,7 +153,8 @@ public class MapTests
         cache.RenderRange(Vector2.zero, 1);
         var range1 = Shown();
         cache.RenderRange(new Vector2(4, 4), 1);
-        Assert.Same(range1, Shown());
+        var shift = HexGrid.AxialToWorld(new Vector2(4, 4));
+        Assert.All(range1.vertices.Zip(Shown().vertices), p => Assert.True(Scene.Near(p.First + shift, p.Second)));
         Assert.Equal(18, range1.vertices.Length);
         cache.RenderRange(Vector2.zero, 2);
         Assert.Equal(30, Shown().vertices.Length);
@@ -176,6 +177,7 @@ public class MapTests
         Assert.Equal(6, one.vertices.Length);
         Assert.Equal(10, moved.vertices.Length);
         cache.RenderRange(Vector2.zero, 1);
+        Assert.Same(range1, Shown());
         Assert.Equal(18, Shown().vertices.Length);
     }
 
