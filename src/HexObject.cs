@@ -77,6 +77,10 @@ public class HexObject : MonoBehaviour {
 	}
 
 	void OnDestroy () {
+		if (objectModel != null) {
+			objectModel.PropertyChange -= OnObjectModelChange;
+		}
+		HexSpace.instance.objects.Remove(this);
 	}
 
 	void Update () {	

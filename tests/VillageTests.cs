@@ -83,6 +83,9 @@ public class VillageTests {
             Assert.Equal(o.transform.position + offsets[l.hexSegment], o.model.transform.position);
             Assert.Equal(turns[l.hexSegment] + l.rotation, o.model.transform.eulerAngles.y, 3);
         }
+        var gone = space.objects[0];
+        UnityEngine.Object.Destroy(gone.gameObject);
+        Assert.DoesNotContain(gone, space.objects);
     }
 
     [Fact]
