@@ -106,8 +106,8 @@ public class HexGrid
     }
 
     /// <summary>
-    /// Weights the dominant component's rotation by its size and divides by the magnitude; a zero
-    /// vector divides by zero.
+    /// Weights each component's rotation by its size and divides by the magnitude; a zero vector
+    /// divides by zero.
     /// </summary>
     public static float CubeDirectionToRotationAverage(Vector3 direction)
     {
@@ -118,23 +118,23 @@ public class HexGrid
             // neighbouring rotation 5 without wrapping.
             average += direction.x * (direction.y > 0 ? 6 : 0);
         }
-        else if (direction.y > 0)
+        if (direction.y > 0)
         {
             average += direction.y * 5;
         }
-        else if (direction.z > 0)
+        if (direction.z > 0)
         {
             average += direction.z * 1;
         }
-        else if (direction.x < 0)
+        if (direction.x < 0)
         {
             average += -direction.x * 3;
         }
-        else if (direction.y < 0)
+        if (direction.y < 0)
         {
             average += -direction.y * 2;
         }
-        else if (direction.z < 0)
+        if (direction.z < 0)
         {
             average += -direction.z * 4;
         }

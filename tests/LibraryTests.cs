@@ -91,6 +91,7 @@ public class LibraryTests
             Assert.Equal(r, (HexGrid.AngleToRotation(HexGrid.RotationToAngle(r)) + 6) % 6);
         }
         Assert.Equal(HexGrid.RotationToAxial(5), HexGrid.RotationToAxial(-1));
+        Assert.Equal(5.5f, HexGrid.CubeDirectionToRotationAverage(new Vector3(1, 1, 0)));
         var hexes = HexGrid.AxialRing(V(1, 1), 2, 0);
         Assert.Equal(HexGrid.AxialRing(V(1, 1), 2, 1), HexGrid.RotateAxialHexes(hexes, V(1, 1), 1));
         var unturned = HexGrid.RotateAxialHexes(hexes, V(1, 1), 0);
