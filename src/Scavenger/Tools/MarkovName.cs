@@ -92,7 +92,7 @@ namespace Scavenger.Tools
                     // '?' is the no-chain marker, so a '?' in the samples also ends the name.
                     if (letter != '?')
                     {
-                        name += this.GetLetter(random, lastChunk);
+                        name += letter;
                     }
                     else
                     {
