@@ -192,7 +192,8 @@ public class HexGrid
         float mag = Mathf.Abs(direction.x) + Mathf.Abs(direction.y) + Mathf.Abs(direction.z);
         if (mag == 0) return 0;
         direction /= mag;
-        return direction.x * 90 + direction.y * (direction.y > 0 ? 30 : 150) + direction.z * (direction.z > 0 ? 150 : 30);
+        // Negative y with positive z is weighed as 210, not -150, so it averages with 150 without wrapping.
+        return direction.x * 90 + direction.y * (direction.y > 0 ? 30 : (direction.z > 0 ? -210 : 150)) + direction.z * (direction.z > 0 ? 150 : 30);
     }
 
     public static float AngleToCubeDirection(Vector3 direction)
@@ -200,7 +201,8 @@ public class HexGrid
         float mag = Mathf.Abs(direction.x) + Mathf.Abs(direction.y) + Mathf.Abs(direction.z);
         if (mag == 0) return 0;
         direction /= mag;
-        return direction.x * 90 + direction.y * (direction.y > 0 ? 30 : 150) + direction.z * (direction.z > 0 ? 150 : 30);
+        // Negative y with positive z is weighed as 210, not -150, so it averages with 150 without wrapping.
+        return direction.x * 90 + direction.y * (direction.y > 0 ? 30 : (direction.z > 0 ? -210 : 150)) + direction.z * (direction.z > 0 ? 150 : 30);
     }
 
     public static Vector2[] AxialNeighbors(Vector2 pos)

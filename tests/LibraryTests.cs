@@ -92,6 +92,8 @@ public class LibraryTests
         }
         Assert.Equal(HexGrid.RotationToAxial(5), HexGrid.RotationToAxial(-1));
         Assert.Equal(5.5f, HexGrid.CubeDirectionToRotationAverage(new Vector3(1, 1, 0)));
+        Assert.Equal(180f, HexGrid.CubeDirectionToAngle(new Vector3(0, -1, 1)));
+        Assert.Equal(180f, HexGrid.AngleToCubeDirection(new Vector3(0, -1, 1)));
         var hexes = HexGrid.AxialRing(V(1, 1), 2, 0);
         Assert.Equal(HexGrid.AxialRing(V(1, 1), 2, 1), HexGrid.RotateAxialHexes(hexes, V(1, 1), 1));
         var unturned = HexGrid.RotateAxialHexes(hexes, V(1, 1), 0);
