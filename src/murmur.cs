@@ -51,11 +51,11 @@ public class MurmurHash3
     /// </summary>
     public uint Hash(byte[] key, int length, uint seed)
     {
-        uint hash = (uint)seed;
+        uint hash = seed;
 
-        uint c1 = (uint)0xcc9e2d51;
-        uint c2 = (uint)0x1b873593;
-        uint c3 = (uint)0xe6546b69;
+        uint c1 = 0xcc9e2d51;
+        uint c2 = 0x1b873593;
+        uint c3 = 0xe6546b69;
         uint temp;
 
         int i;
@@ -63,7 +63,7 @@ public class MurmurHash3
         // hashes blocks at 0 and 4, then i is 8 and mod is 2.
         for (i = 0; (length - i) >= 4; i += 4)
         {
-            temp = (uint)BitConverter.ToUInt32(key, i);
+            temp = BitConverter.ToUInt32(key, i);
 
             temp *= c1;
             temp = Rotate(temp, 15);
@@ -115,8 +115,8 @@ public class MurmurHash3
     /// </summary>
     public ulong Hash64(byte[] key, int length, uint seed)
     {
-        uint h1 = (uint)seed;
-        uint h2 = (uint)seed;
+        uint h1 = seed;
+        uint h2 = seed;
 
         uint c1 = 0x239b961b;
         uint c2 = 0xab0e9789;

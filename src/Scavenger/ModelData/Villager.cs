@@ -612,7 +612,7 @@ namespace Scavenger.ModelData
                         case Stuffs.Goods:
                         case Stuffs.Wealth:
                             {
-                                available = Mathf.Min((int)stats[stuff], require);
+                                available = Mathf.Min(stats[stuff], require);
                                 removeStuff(stuff, available, distance <= 0 ? reason : "Given " + distance + ", because: " + reason, importance);
                                 require -= available;
                                 break;
