@@ -359,38 +359,38 @@ public class HexGrid
         }
         if(y < 0 && z < 0)
         {
-            float max = Mathf.Min(-y, -z);
-            x -= max;
-            y += max;
-            z += max;
+            float min = Mathf.Min(-y, -z);
+            x -= min;
+            y += min;
+            z += min;
         }
         if(y > 0 && x < 0)
         {
-            float max = Mathf.Min(-x, y);
-            x += max;
-            y -= max;
-            z -= max;
+            float min = Mathf.Min(-x, y);
+            x += min;
+            y -= min;
+            z -= min;
         }
         if (y < 0 && x > 0)
         {
-            float max = Mathf.Min(x, -y);
-            x -= max;
-            y += max;
-            z += max;
+            float min = Mathf.Min(x, -y);
+            x -= min;
+            y += min;
+            z += min;
         }
         if (x > 0 && z < 0)
         {
-            float max = Mathf.Min(x, -z);
-            x -= max;
-            y += max;
-            z += max;
+            float min = Mathf.Min(x, -z);
+            x -= min;
+            y += min;
+            z += min;
         }
         if (x < 0 && z > 0)
         {
-            float max = Mathf.Min(-x, z);
-            x += max;
-            y -= max;
-            z -= max;
+            float min = Mathf.Min(-x, z);
+            x += min;
+            y -= min;
+            z -= min;
         }
         return new Vector3(x, y, z);
     }
