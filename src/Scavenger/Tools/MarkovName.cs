@@ -8,14 +8,14 @@ namespace Scavenger.Tools
     /// </summary>
 	public class MarkovName
 	{
-        /// <summary>
-        /// Maps each order-length substring to every letter seen after it. Duplicates are kept, so
-        /// common successors are picked more often.
-        /// </summary>
         private int order;
 
         private List<string> samples = new List<string>();
 
+        /// <summary>
+        /// Maps each order-length substring to every letter seen after it. Duplicates are kept, so
+        /// common successors are picked more often.
+        /// </summary>
         private Dictionary<string, List<char>> chains = new Dictionary<string, List<char>>();
 
         public MarkovName(List<string> sampleNames, int order)
