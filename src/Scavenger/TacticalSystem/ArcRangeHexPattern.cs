@@ -10,10 +10,10 @@ namespace Scavenger.TacticalSystem{
             // Range zero needs no inner cut, so the arc is returned directly.
             if(startRange == 0) return HexGrid.AxialRangeArc(origin, endRange, rotation, arcDegrees);
 
-            List<Vector2> isCenter = HexGrid.AxialRangeArc(origin, endRange, rotation, arcDegrees);
+            List<Vector2> arc = HexGrid.AxialRangeArc(origin, endRange, rotation, arcDegrees);
             List<Vector2> isNotOuter = HexGrid.AxialRange(origin, startRange);
             // Removes every hex within startRange, so the ring begins beyond startRange.
-            return isCenter.Except(isNotOuter).ToList();
+            return arc.Except(isNotOuter).ToList();
         }
     }
 }

@@ -11,10 +11,10 @@ namespace Scavenger.TacticalSystem{
         {
             if(startRange == 0) return HexGrid.AxialRangeSpiral(origin, endRange, rotation);
             
-            List<Vector2> isCenter = HexGrid.AxialRangeSpiral(origin, endRange, rotation);
+            List<Vector2> spiral = HexGrid.AxialRangeSpiral(origin, endRange, rotation);
             List<Vector2> isNotOuter = HexGrid.AxialRange(origin, startRange);
             // Except keeps the first occurrence order, so the spiral order survives the cut.
-            return isCenter.Except(isNotOuter).ToList();
+            return spiral.Except(isNotOuter).ToList();
         }
     }
 }
